@@ -3,7 +3,7 @@ using Sharp.Domain.Models;
 using Sharp.Domain.ViewModels;
 using Sharp.Infra.Common;
 using Sharp.Infra.View;
-using Sharp.Ui.Common.Helper;
+using static Sharp.Ui.Common.Helper;
 using System;
 using System.ComponentModel;
 using System.IO;
@@ -32,6 +32,11 @@ namespace Sharp.Ui.View
 
         public CpuView()
         {
+            // Both the CanExecute test and the removal itself go to the cpu view model's
+            // RemoveFormula. This command only adds the confirmation dialog and the list refresh.
+            // It is made before InitializeComponent, whose Delete key binding reads it.
+            RemoveFormula = new RelayCommandAsync<object>(ExecuteExcluirFormula, CanExecuteExcluirFormula);
+
             InitializeComponent();
 
             // The view model is taken from the DataContext when the view is constructed, so it
@@ -40,10 +45,6 @@ namespace Sharp.Ui.View
             _cpuVm = (DataContext as AppViewModel).SelectedCpuVm;
 
             App.Vm.OnCpuDisconnected += OnCpuDisconnect;
-
-            // Both the CanExecute test and the removal itself go to the cpu view model's
-            // RemoveFormula. This command only adds the confirmation dialog and the list refresh.
-            RemoveFormula = new RelayCommandAsync<object>(ExecuteExcluirFormula, CanExecuteExcluirFormula);
         }
 
         public RelayCommandAsync<object> RemoveFormula { get; }

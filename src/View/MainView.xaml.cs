@@ -37,8 +37,8 @@ namespace Sharp.Ui.View
 
         private void OnUnload(object sender, System.EventArgs e)
         {
-            // OnCpuPlugged is not unsubscribed here, so it stays attached after this view unloads.
             App.Vm.OnCpuConnected -= OnCpuConnected;
+            App.Vm.OnCpuPlugged -= OnCpuPlugged;
             App.Vm.OnCpuDisconnected -= OnCpuDisconnected;
         }
 
@@ -118,6 +118,7 @@ namespace Sharp.Ui.View
                 WaitConnectToEditUsbCpuButton();
             } else
             {
+                _appVm.EditConnectedCpu.Execute(null);
                 EditCpu();
             }
         }
