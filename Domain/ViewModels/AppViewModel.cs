@@ -132,16 +132,15 @@ namespace Sharp.Domain.ViewModels
         }
 
         /// <summary>
-        /// Registers the window that the USB driver tells of plugs, and checks the port.
+        /// Registers the window that the USB driver tells of plugs, and checks the port. A cpu
+        /// found plugged is Plugged again, so ConnectCpu reads it anew.
         /// </summary>
         public void PlugCpu(IntPtr windowHandle)
         {
             _port.RegisterWindow(windowHandle);
             if (_port.IsPlugged)
             {
-                // A cpu being read or already read stays so.
-                if (CommState == CommState.Closed)
-                    CommState = CommState.Plugged;
+                CommState = CommState.Plugged;
                 OnCpuPlugged?.Invoke();
             }
             else
