@@ -22,7 +22,7 @@ namespace Sharp.Domain.ViewModels
         public List<TextoViewModel> Produtos { get; }
         public List<TextoViewModel> Etapas { get; }
         public List<TextoViewModel> TeleInicial { get; }
-        public TextoViewModel SelectedItem { get; set; }
+        public TextoViewModel SelectedItem { get; }
 
         private static List<TextoViewModel> Items(List<string> texts, string category)
         {
