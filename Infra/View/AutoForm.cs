@@ -17,10 +17,10 @@ namespace Sharp.Infra.View
             foreach (var item in items)
             {
                 var textBox = new TextBox();
-                if (selector != null)
-                    EditorBuilder.BindText(textBox, EditorBuilder.NewBinding("SelectedItem." + item.Path, selector), item.Validator);
-                else
-                    EditorBuilder.BindText(textBox, EditorBuilder.NewBinding(item.Path, null), item.Validator);
+                var binding = selector != null
+                    ? EditorBuilder.NewBinding("SelectedItem." + item.Path, selector)
+                    : EditorBuilder.NewBinding(item.Path, null);
+                EditorBuilder.BindText(textBox, binding, item.Validator);
                 EditorBuilder.AddField(form, item.Label, textBox);
             }
         }
