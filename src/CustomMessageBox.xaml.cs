@@ -57,25 +57,25 @@ namespace Sharp.Ui
 
         internal string OkButtonText
         {
-            get { return (Button_OK.Content as TextBlock).Text; }
+            get { return Button_OK.Content as string; }
             set { Button_OK.Content = value.TryAddKeyboardAccellerator(); }
         }
 
         internal string CancelButtonText
         {
-            get { return (Button_Cancel.Content as TextBlock).Text; }
+            get { return Button_Cancel.Content as string; }
             set { Button_Cancel.Content = value.TryAddKeyboardAccellerator(); }
         }
 
         internal string YesButtonText
         {
-            get { return (Button_Yes.Content as TextBlock).Text; }
+            get { return Button_Yes.Content as string; }
             set { Button_Yes.Content = value.TryAddKeyboardAccellerator(); }
         }
 
         internal string NoButtonText
         {
-            get { return (Button_No.Content as TextBlock).Text; }
+            get { return Button_No.Content as string; }
             set { Button_No.Content = value.TryAddKeyboardAccellerator(); }
         }
 
@@ -134,7 +134,7 @@ namespace Sharp.Ui
             }
 
             // A progress bar is added only when MaxProgress is positive. With zero or less, no bar
-            // exists to receive CurrentProgress updates.
+            // exists and CurrentProgress updates are ignored.
             if (_msg.MaxProgress > 0)
             {
                 _progressBar = new ProgressBar { Maximum = _msg.MaxProgress };
@@ -147,8 +147,9 @@ namespace Sharp.Ui
             // through the text properties replaces these defaults.
             InitializeButtonsText();
             // The handler is attached last, so no update can arrive before the controls are
-            // filled.
+            // filled, and detached when the window closes, whichever way it is closed.
             msg.PropertyChanged += Msg_PropertyChanged;
+            Closed += (s, e) => msg.PropertyChanged -= Msg_PropertyChanged;
             
         }
 
@@ -212,7 +213,7 @@ namespace Sharp.Ui
                 this.Dispatcher.BeginInvoke(new Action(() => { Message = _msg.Text; }));
             if (e.PropertyName == "Result")
                 this.Dispatcher.BeginInvoke(new Action(() => { Result = _msg.Result; }));
-            if (e.PropertyName == "CurrentProgress")
+            if (e.PropertyName == "CurrentProgress" && _progressBar != null)
                 this.Dispatcher.BeginInvoke(new Action(() => { _progressBar.Value = _msg.CurrentProgress; }));
         }
 
