@@ -149,9 +149,9 @@ namespace Sharp.Ui.View
 
         /// <summary>
         /// Opens a save dialog preset to the current file or, failing that, to the last path used.
-        /// The file is written only if the user confirms.
+        /// The file is written only if the user confirms, and the result tells whether it was.
         /// </summary>
-        protected void Save()
+        protected bool Save()
         {
             var saveFileDialog = new SaveFileDialog();
             if (App.Vm.FileName != null)
@@ -192,6 +192,7 @@ namespace Sharp.Ui.View
                 S.SaveLastFullPath(filename);
                 App.Vm.SaveCpuViewModel.Execute(filename);
             }
+            return result == true;
         }
 
         /// <summary>
@@ -213,8 +214,7 @@ namespace Sharp.Ui.View
                         $"Tente novamente importando os dados do arquivo salvo.",
                         "Erro",
                         MessageBoxButton.OK);
-                    // The message box is opened with Show, not ShowDialog, so the code goes on
-                    // without waiting for the user to close it.
+                    // CustomMessageBox.Show is modal, so the code waits for the user to close it.
                     error.Show();
                 }
                 else
@@ -227,8 +227,9 @@ namespace Sharp.Ui.View
                     error.Show();
                     
                     // There is no file copy yet, so the save dialog is offered right away to keep
-                    // the work.
-                    Save();
+                    // the work. If it is cancelled, there is no file to import from.
+                    if (!Save())
+                        return;
 
                     error = new CustomMessageBox(
                         $"Tente novamente importando os dados do arquivo salvo.",
@@ -254,11 +255,11 @@ namespace Sharp.Ui.View
             var result = message.Result;
             switch (result)
             {
+                case MessageBoxResult.None:
                 case MessageBoxResult.Cancel:
                     return;
                 case MessageBoxResult.Yes:
-                    Save();
-                    saved = true;
+                    saved = Save();
                     // After saving to a file, the flow falls through to the same USB-send question
                     // that No leads to.
                     goto case MessageBoxResult.No;
@@ -279,6 +280,7 @@ namespace Sharp.Ui.View
                         {
                             case MessageBoxResult.No:
                                 break;
+                            case MessageBoxResult.None:
                             case MessageBoxResult.Cancel:
                                 return;
                             case MessageBoxResult.Yes:
@@ -290,8 +292,8 @@ namespace Sharp.Ui.View
                                 throw new Exception("Opção inválida");
                         }
                     }
-                    // Both Yes and No end on the home view. Only Cancel, in either dialog, stays
-                    // in the editor.
+                    // Both Yes and No end on the home view. Only Cancel, or closing either dialog
+                    // without an answer, stays in the editor.
                     App.SetNextView(App.View.Home);
                     return;
                 default:
