@@ -233,7 +233,7 @@ namespace Sharp.Ui
                 this.Dispatcher.Invoke(show);
             }
         }
-        public App.View CurrentView { get; }
+        public App.View CurrentView { get { return _currentView; } }
         /// <summary>
         /// The current view is recorded before the content is swapped, because the crash handler
         /// reads it to decide whether to save a backup.
