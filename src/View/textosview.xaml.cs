@@ -40,6 +40,10 @@ namespace Sharp.Ui.View
 				case "Produtos": lv.ItemsSource = _cpuVm.Cadastro.Produtos; break;
 				case "Tela Inicial": lv.ItemsSource = _cpuVm.Cadastro.TeleInicial; break;
 			}
+			// Each list has its own default view, which is grouped the first time it is shown.
+			view = (CollectionView)CollectionViewSource.GetDefaultView(lv.ItemsSource);
+			if (view.GroupDescriptions.Count == 0)
+				view.GroupDescriptions.Add(new PropertyGroupDescription("Category"));
 			// Selecting the first row raises LvCad_SelectionChanged, so the editor follows the new
 			// category.
 			if (lv.Items.Count > 0)
