@@ -50,10 +50,10 @@ namespace SharpApp.Tests
             app.NewCpuViewModel.Execute(null);
             var cadastro = app.SelectedCpuVm.Cadastro;
             Assert.Same(cadastro.Produtos[0], cadastro.SelectedItem);
-            Assert.Equal(2, cadastro.TeleInicial.Count);
+            Assert.Equal(2, cadastro.TelaInicial.Count);
 
             cadastro.Etapas[2].Text = "ENXAGUE";
-            cadastro.TeleInicial[1].Text = "OLA";
+            cadastro.TelaInicial[1].Text = "OLA";
 
             var saved = SaveAndRead(app);
             Assert.Equal("ENXAGUE", saved.Etapas[2]);

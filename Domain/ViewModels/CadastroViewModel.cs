@@ -15,13 +15,13 @@ namespace Sharp.Domain.ViewModels
         {
             Produtos = Items(cpu.Produtos, "Produtos");
             Etapas = Items(cpu.Etapas, "Etapas");
-            TeleInicial = Items(cpu.TelaInicial, "Tela Inicial");
+            TelaInicial = Items(cpu.TelaInicial, "Tela Inicial");
             SelectedItem = Produtos.FirstOrDefault();
         }
 
         public List<TextoViewModel> Produtos { get; }
         public List<TextoViewModel> Etapas { get; }
-        public List<TextoViewModel> TeleInicial { get; }
+        public List<TextoViewModel> TelaInicial { get; }
         public TextoViewModel SelectedItem { get; }
 
         private static List<TextoViewModel> Items(List<string> texts, string category)

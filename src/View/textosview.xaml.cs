@@ -38,7 +38,7 @@ namespace Sharp.Ui.View
 			{
 				case "Etapas": lv.ItemsSource = _cpuVm.Cadastro.Etapas; break;
 				case "Produtos": lv.ItemsSource = _cpuVm.Cadastro.Produtos; break;
-				case "Tela Inicial": lv.ItemsSource = _cpuVm.Cadastro.TeleInicial; break;
+				case "Tela Inicial": lv.ItemsSource = _cpuVm.Cadastro.TelaInicial; break;
 			}
 			// Each list has its own default view, which is grouped the first time it is shown.
 			view = (CollectionView)CollectionViewSource.GetDefaultView(lv.ItemsSource);
