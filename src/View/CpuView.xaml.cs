@@ -12,7 +12,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
-using SForm = Sharp.Domain.ViewModels.ItemFormulasViewModel;
 
 namespace Sharp.Ui.View
 {
@@ -116,7 +115,7 @@ namespace Sharp.Ui.View
             if (App.Vm.SelectedCpuVm.SelectedFormula.Model == null &&
                 lvFormulas.Items.Count > 0)
             {
-                var item = lvFormulas.SelectedItem as SForm;
+                var item = lvFormulas.SelectedItem as ItemFormulasViewModel;
                 // This can still be null when the list has items but none is selected, and then
                 // the method returns false.
                 App.Vm.SelectedCpuVm.SelectedFormula.Model = item;
@@ -348,7 +347,7 @@ namespace Sharp.Ui.View
                     if (listViewItem == null)
                         return;
 
-                    var dragged = (SForm)listView.ItemContainerGenerator.ItemFromContainer(listViewItem);
+                    var dragged = (ItemFormulasViewModel)listView.ItemContainerGenerator.ItemFromContainer(listViewItem);
 
                     if (dragged == null)
                         return;
@@ -390,7 +389,7 @@ namespace Sharp.Ui.View
                     return;
                 }
 
-                var target = (SForm)listView.ItemContainerGenerator.ItemFromContainer(listViewItem);
+                var target = (ItemFormulasViewModel)listView.ItemContainerGenerator.ItemFromContainer(listViewItem);
                 e.Effects = DragDropEffects.Move;
 
 
