@@ -77,7 +77,7 @@ namespace Sharp.Ui
                 oldDict["PrimaryHueMidBrush"] = new SolidColorBrush(Color.FromRgb(50, 160, 168));
                 oldDict["PrimaryHueMidForegroundBrush"] = new SolidColorBrush(Color.FromRgb(255, 255, 255));
                 //PrimaryDark
-                oldDict["PrimaryHueDarkBrush"] = new SolidColorBrush(Color.FromRgb(41, 131, 132)); ;
+                oldDict["PrimaryHueDarkBrush"] = new SolidColorBrush(Color.FromRgb(41, 131, 132));
                 oldDict["PrimaryHueDarkForegroundBrush"] = new SolidColorBrush(Color.FromRgb(255, 255, 255));
 
                 // CaptionBrush is the same brush object as the mid hue, which is why the dialog

@@ -52,7 +52,7 @@ namespace Sharp.Ui
         /// </summary>
         internal void LoadForm(Object objToEdit)
         {
-            var form = new EditorBuilder(objToEdit, stkPanel);
+            new EditorBuilder(objToEdit, stkPanel);
         }
 
         internal string OkButtonText

@@ -106,8 +106,7 @@ namespace Sharp.Ui
         {
             try
             {
-                String splashPath = "SharpAppSplash.jpg";
-                var splash = new SplashScreen("Resources/" + splashPath);
+                var splash = new SplashScreen("Resources/SharpAppSplash.jpg");
                 splash.Show(false);
                 // Blocks the UI thread for 1.5 s so the splash stays up, then the splash fades out
                 // over 2 s.

@@ -94,7 +94,7 @@ namespace Sharp.Ui.View
             {
                 var oppb = new ObjectPropertyPathBindable(_cpuVm.Params.SelectedItem.ObjPropPath);
                 oppb.PropertyChanged += Oppb_PropertyChanged;
-                var eb = new EditorBuilder(oppb, docParamEditor);
+                new EditorBuilder(oppb, docParamEditor);
             }
         }
 

@@ -1,5 +1,4 @@
 using Sharp.Infra.View;
-using Sharp.Infra.ViewModelHelpers;
 using Sharp.Domain.ViewModels;
 using System;
 using System.Collections.Generic;
@@ -31,7 +30,6 @@ namespace Sharp.Ui.View
 
 		private void OnCatChanged()
 		{
-			CollectionView view = (CollectionView)CollectionViewSource.GetDefaultView(lv.ItemsSource);
 			// Cases must match the labels built in OnLoaded. Any other value leaves lv on its
 			// current source.
 			switch (lvCat.SelectedItem.ToString())
@@ -41,7 +39,7 @@ namespace Sharp.Ui.View
 				case "Tela Inicial": lv.ItemsSource = _cpuVm.Cadastro.TelaInicial; break;
 			}
 			// Each list has its own default view, which is grouped the first time it is shown.
-			view = (CollectionView)CollectionViewSource.GetDefaultView(lv.ItemsSource);
+			CollectionView view = (CollectionView)CollectionViewSource.GetDefaultView(lv.ItemsSource);
 			if (view.GroupDescriptions.Count == 0)
 				view.GroupDescriptions.Add(new PropertyGroupDescription("Category"));
 			// Selecting the first row raises LvCad_SelectionChanged, so the editor follows the new
@@ -80,7 +78,7 @@ namespace Sharp.Ui.View
 		{
 			// Selection events can arrive before docCad is assigned; nothing is loaded until then.
 			if (docCad != null)
-				AutoForm.LoadControls(docCad, ((IPropertiesEditables)_cpuVm.Cadastro.SelectedItem).GetPropertiesEditSettings(), lv);
+				AutoForm.LoadControls(docCad, _cpuVm.Cadastro.SelectedItem.GetPropertiesEditSettings(), lv);
 		}
 		private void ButtonVoltar_Click(object sender, RoutedEventArgs e)
 		{
