@@ -46,7 +46,7 @@ namespace Sharp.Ui.View
         {
         }
 
-        private long _lastLvChangeMs;
+        private long _lastLvChangeTicks;
 
         private void LvParam_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
@@ -54,10 +54,10 @@ namespace Sharp.Ui.View
             // closer together than that are ignored.
             long now = DateTime.Now.Ticks;
 
-            if (now - _lastLvChangeMs < 5000000)
+            if (now - _lastLvChangeTicks < 5000000)
                 return;
 
-            _lastLvChangeMs = now; 
+            _lastLvChangeTicks = now; 
 
             if (_cpuVm == null) 
                 return;
