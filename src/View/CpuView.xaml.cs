@@ -16,7 +16,7 @@ using System.Windows.Media;
 namespace Sharp.Ui.View
 {
     /// <summary>
-    /// Interação lógica para cpuView.xam
+    /// Interação lógica para CpuView.xaml
     /// </summary>
     public partial class CpuView : UserControl
     {

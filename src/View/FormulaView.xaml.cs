@@ -12,7 +12,7 @@ using System.Windows.Data;
 namespace Sharp.Ui.View
 {
     /// <summary>
-    /// Interação lógica para formulaView.xam
+    /// Interação lógica para FormulaView.xaml
     /// </summary>
     public partial class FormulaView : UserControl
     {

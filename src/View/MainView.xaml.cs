@@ -5,7 +5,7 @@ using System.Windows.Controls;
 namespace Sharp.Ui.View
 {
     /// <summary>
-    /// Interação lógica para mainView.xaml
+    /// Interação lógica para MainView.xaml
     /// </summary>
     public partial class MainView : UserControl
     {
