@@ -10,9 +10,6 @@ namespace Sharp.Ui.View
     /// </summary>
     public partial class TotalView : UserControl
 	{
-		/// <summary>
-		/// The default view is shared per collection, so the Category grouping is added only once.
-		/// </summary>
 		CpuViewModel _cpuVm;
 
 		public TotalView()
@@ -20,6 +17,7 @@ namespace Sharp.Ui.View
 			InitializeComponent();
 
 			CollectionView view = (CollectionView)CollectionViewSource.GetDefaultView(lvTotais.ItemsSource);
+			// The default view is shared per collection, so the Category grouping is added only once.
 			if (view.GroupDescriptions.Count == 0)
 			{
 				var groupDescription = new PropertyGroupDescription("Category");
