@@ -19,13 +19,21 @@ namespace Sharp.Ui.View
 		{
 			InitializeComponent();
 
+			GroupByCategory();
+			this.Loaded += OnLoaded;
+		}
+
+		/// <summary>
+		/// Each list has its own default view, which is grouped the first time it is shown.
+		/// </summary>
+		private void GroupByCategory()
+		{
 			CollectionView view = (CollectionView)CollectionViewSource.GetDefaultView(lv.ItemsSource);
 			if (view.GroupDescriptions.Count == 0)
 			{
 				var groupDescription = new PropertyGroupDescription("Category");
 				view.GroupDescriptions.Add(groupDescription);
 			}
-			this.Loaded += OnLoaded;
 		}
 
 		private void OnCatChanged()
@@ -38,10 +46,7 @@ namespace Sharp.Ui.View
 				case "Produtos": lv.ItemsSource = _cpuVm.Cadastro.Produtos; break;
 				case "Tela Inicial": lv.ItemsSource = _cpuVm.Cadastro.TelaInicial; break;
 			}
-			// Each list has its own default view, which is grouped the first time it is shown.
-			CollectionView view = (CollectionView)CollectionViewSource.GetDefaultView(lv.ItemsSource);
-			if (view.GroupDescriptions.Count == 0)
-				view.GroupDescriptions.Add(new PropertyGroupDescription("Category"));
+			GroupByCategory();
 			// Selecting the first row raises LvCad_SelectionChanged, so the editor follows the new
 			// category.
 			if (lv.Items.Count > 0)
